@@ -1,0 +1,7 @@
+namespace OutfitTool.API1;
+
+public interface IStringSerializable
+{
+    string ToString();
+    IStringSerializable FromString(string input);
+}

@@ -1,0 +1,179 @@
+using System.IO;
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Reflection;
+using YamlDotNet.Serialization;
+using YamlDotNet.Serialization.NamingConventions;
+
+namespace OutfitTool.API1;
+
+public class SettingsManager<T> where T : new()
+{
+  private readonly string _settingsFilePath;
+  private readonly string _groupName;
+
+  private readonly T _instance;
+
+  public SettingsManager()
+  {
+    _groupName = typeof(T).Name;
+
+    string configFolder = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), "OutfitTools");
+    if (!Directory.Exists(configFolder))
+    {
+      Directory.CreateDirectory(configFolder);
+    }
+
+    _settingsFilePath = Path.Combine(configFolder, "settings.yaml");
+  }
+
+  public T LoadSettings(bool force = false)
+  {
+    if (_instance != null && !force)
+    {
+      return _instance;
+    }
+
+    if (!File.Exists(_settingsFilePath))
+    {
+      return new T();
+    }
+
+    var yml = File.ReadAllText(_settingsFilePath);
+    var deserializer = new DeserializerBuilder()
+        .WithNamingConvention(CamelCaseNamingConvention.Instance)
+        .Build();
+    var root = deserializer.Deserialize<SettingsContainer>(yml);
+
+    if (root.Groups == null || !root.Groups.TryGetValue(_groupName, out var rawSettings))
+    {
+      return new T();
+    }
+
+    var returnValue = new T();
+
+    if (rawSettings is not Dictionary<object, object> settings) return returnValue;
+    var fields = typeof(T).GetFields(BindingFlags.Instance | BindingFlags.Public);
+    foreach (var fieldInfo in fields)
+    {
+      if (settings.TryGetValue(fieldInfo.Name, out var val))
+      {
+        try { fieldInfo.SetValue(returnValue, ConvertTo(val, fieldInfo.FieldType)); } catch { /* skip field on conversion error */ }
+      }
+    }
+
+    var properties = typeof(T).GetProperties(BindingFlags.Instance | BindingFlags.Public);
+    foreach (var propertyInfo in properties)
+    {
+      if (settings.TryGetValue(propertyInfo.Name, out var val))
+      {
+        try { propertyInfo.SetValue(returnValue, ConvertTo(val, propertyInfo.PropertyType)); } catch { /* skip property on conversion error */ }
+      }
+    }
+
+    return returnValue;
+  }
+
+
+  public void SaveSettings(T settings)
+  {
+    var serializer = new SerializerBuilder()
+        .WithNamingConvention(CamelCaseNamingConvention.Instance)
+        .Build();
+    var deserializer = new DeserializerBuilder()
+        .WithNamingConvention(CamelCaseNamingConvention.Instance)
+        .Build();
+    var existingSettings = new SettingsContainer();
+
+    if (File.Exists(_settingsFilePath))
+    {
+      var existingYaml = File.ReadAllText(_settingsFilePath);
+      existingSettings = deserializer.Deserialize<SettingsContainer>(existingYaml);
+    }
+
+    existingSettings.Groups ??= new Dictionary<string,Object>();
+
+    if (settings != null)
+    {
+      if (!existingSettings.Groups.TryAdd(_groupName, settings))
+        existingSettings.Groups[_groupName] = settings;
+    }
+
+    var yaml = serializer.Serialize(existingSettings);
+    File.WriteAllText(_settingsFilePath, yaml);
+  }
+
+  private static object ConvertTo(object value, Type type)
+  {
+      if (value == null) return null;
+
+      if (type.IsArray || (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>)))
+      {
+          var elementType = type.IsArray ? type.GetElementType() : type.GenericTypeArguments[0];
+          var list = (IList)Activator.CreateInstance(typeof(List<>).MakeGenericType(elementType));
+          if (value is IEnumerable items)
+          {
+              foreach (var item in items)
+                  list!.Add(ConvertTo(item!, elementType));
+              if (type.IsArray)
+              {
+                  var array = Array.CreateInstance(elementType, list.Count);
+                  list.CopyTo(array, 0);
+                  return array;
+              }
+              return list;
+          }
+      }
+
+      if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(Dictionary<,>))
+      {
+        var keyType = type.GenericTypeArguments[0];
+        var valueType = type.GenericTypeArguments[1];
+        var dict = (IDictionary)Activator.CreateInstance(typeof(Dictionary<,>).MakeGenericType(keyType, valueType));
+
+        if (value is IEnumerable<KeyValuePair<object, object>> keyValues)
+        {
+            foreach (var kvPair in keyValues)
+            {
+                var convertedKey = Convert.ChangeType(kvPair.Key, keyType, CultureInfo.InvariantCulture);
+                var convertedValue = Convert.ChangeType(kvPair.Value, valueType, CultureInfo.InvariantCulture);
+                dict.Add(convertedKey, convertedValue);
+            }
+            return dict;
+        }
+    }
+
+      var str = value.ToString();
+
+      try 
+      { 
+          if (typeof(IStringSerializable).IsAssignableFrom(type))
+          {
+              return (Activator.CreateInstance(type) as IStringSerializable)?.FromString(str);
+          }
+
+          return str == null ? null : Type.GetTypeCode(type) switch
+          {
+              TypeCode.Boolean => str == "1" || str.Equals("true", StringComparison.OrdinalIgnoreCase),
+              TypeCode.String => str,
+              TypeCode.Int32 => int.Parse(str),
+              TypeCode.Single => float.Parse(str),
+              TypeCode.Double => double.Parse(str),
+              TypeCode.Decimal => decimal.Parse(str),
+              TypeCode.DateTime => DateTime.Parse(str),
+              _ => value
+          };
+      }
+      catch (Exception ex)
+      {
+          throw new InvalidCastException($"Unable to convert value '{value}' to type '{type.Name}'.", ex);
+      }
+  }
+
+  private class SettingsContainer
+  {
+      public Dictionary<string, object> Groups { get; set; }
+  }
+}
