@@ -4,6 +4,8 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Reflection;
+using YamlDotNet.Core;
+using YamlDotNet.Core.Events;
 using YamlDotNet.Serialization;
 using YamlDotNet.Serialization.NamingConventions;
 
@@ -58,7 +60,7 @@ public class SettingsManager<T> where T : new()
     var fields = typeof(T).GetFields(BindingFlags.Instance | BindingFlags.Public);
     foreach (var fieldInfo in fields)
     {
-      if (settings.TryGetValue(fieldInfo.Name, out var val))
+      if (settings.TryGetValue(CamelCaseNamingConvention.Instance.Apply(fieldInfo.Name), out var val))
       {
         try { fieldInfo.SetValue(returnValue, ConvertTo(val, fieldInfo.FieldType)); } catch { /* skip field on conversion error */ }
       }
@@ -67,7 +69,7 @@ public class SettingsManager<T> where T : new()
     var properties = typeof(T).GetProperties(BindingFlags.Instance | BindingFlags.Public);
     foreach (var propertyInfo in properties)
     {
-      if (settings.TryGetValue(propertyInfo.Name, out var val))
+      if (settings.TryGetValue(CamelCaseNamingConvention.Instance.Apply(propertyInfo.Name), out var val))
       {
         try { propertyInfo.SetValue(returnValue, ConvertTo(val, propertyInfo.PropertyType)); } catch { /* skip property on conversion error */ }
       }
@@ -81,6 +83,7 @@ public class SettingsManager<T> where T : new()
   {
     var serializer = new SerializerBuilder()
         .WithNamingConvention(CamelCaseNamingConvention.Instance)
+        .WithTypeConverter(new StringSerializableConverter())
         .Build();
     var deserializer = new DeserializerBuilder()
         .WithNamingConvention(CamelCaseNamingConvention.Instance)
@@ -169,6 +172,18 @@ public class SettingsManager<T> where T : new()
       catch (Exception ex)
       {
           throw new InvalidCastException($"Unable to convert value '{value}' to type '{type.Name}'.", ex);
+      }
+  }
+
+  // Writes an IStringSerializable value as the scalar its ToString() gives; ConvertTo reads it back with FromString().
+  private class StringSerializableConverter : IYamlTypeConverter
+  {
+      public bool Accepts(Type type) => typeof(IStringSerializable).IsAssignableFrom(type);
+      public object ReadYaml(IParser parser, Type type, ObjectDeserializer rootDeserializer) => throw new NotSupportedException();
+      public void WriteYaml(IEmitter emitter, object value, Type type, ObjectSerializer serializer)
+      {
+          if (value == null) serializer(null);
+          else emitter.Emit(new Scalar(value.ToString()));
       }
   }
 
