@@ -49,7 +49,7 @@ public class SettingsManager<T> where T : new()
         .Build();
     var root = deserializer.Deserialize<SettingsContainer>(yml);
 
-    if (root.Groups == null || !root.Groups.TryGetValue(_groupName, out var rawSettings))
+    if (root?.Groups == null || !root.Groups.TryGetValue(_groupName, out var rawSettings))
     {
       return new T();
     }
@@ -93,7 +93,7 @@ public class SettingsManager<T> where T : new()
     if (File.Exists(_settingsFilePath))
     {
       var existingYaml = File.ReadAllText(_settingsFilePath);
-      existingSettings = deserializer.Deserialize<SettingsContainer>(existingYaml);
+      existingSettings = deserializer.Deserialize<SettingsContainer>(existingYaml) ?? existingSettings;
     }
 
     existingSettings.Groups ??= new Dictionary<string,Object>();
@@ -140,8 +140,8 @@ public class SettingsManager<T> where T : new()
         {
             foreach (var kvPair in keyValues)
             {
-                var convertedKey = Convert.ChangeType(kvPair.Key, keyType, CultureInfo.InvariantCulture);
-                var convertedValue = Convert.ChangeType(kvPair.Value, valueType, CultureInfo.InvariantCulture);
+                var convertedKey = keyType.IsEnum ? Enum.Parse(keyType, kvPair.Key.ToString()) : Convert.ChangeType(kvPair.Key, keyType, CultureInfo.InvariantCulture);
+                var convertedValue = valueType.IsEnum ? Enum.Parse(valueType, kvPair.Value.ToString()) : Convert.ChangeType(kvPair.Value, valueType, CultureInfo.InvariantCulture);
                 dict.Add(convertedKey, convertedValue);
             }
             return dict;
@@ -157,15 +157,17 @@ public class SettingsManager<T> where T : new()
               return (Activator.CreateInstance(type) as IStringSerializable)?.FromString(str);
           }
 
+          if (type.IsEnum) return Enum.Parse(type, str);
+
           return str == null ? null : Type.GetTypeCode(type) switch
           {
               TypeCode.Boolean => str == "1" || str.Equals("true", StringComparison.OrdinalIgnoreCase),
               TypeCode.String => str,
-              TypeCode.Int32 => int.Parse(str),
-              TypeCode.Single => float.Parse(str),
-              TypeCode.Double => double.Parse(str),
-              TypeCode.Decimal => decimal.Parse(str),
-              TypeCode.DateTime => DateTime.Parse(str),
+              TypeCode.Int32 => int.Parse(str, CultureInfo.InvariantCulture),
+              TypeCode.Single => float.Parse(str, CultureInfo.InvariantCulture),
+              TypeCode.Double => double.Parse(str, CultureInfo.InvariantCulture),
+              TypeCode.Decimal => decimal.Parse(str, CultureInfo.InvariantCulture),
+              TypeCode.DateTime => DateTime.Parse(str, CultureInfo.InvariantCulture),
               _ => value
           };
       }

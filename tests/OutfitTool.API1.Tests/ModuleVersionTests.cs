@@ -31,6 +31,8 @@ public class ModuleVersionTests
         Assert.True(release == beta);
         Assert.True(release.Equals(beta));
         Assert.NotEqual(release, ModuleVersion.FromString("1.3"));
+        ModuleVersion none = null;
+        Assert.True(release != none && !(release == none) && none == null);
     }
 
     [Fact]

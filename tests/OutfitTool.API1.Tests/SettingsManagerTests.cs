@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using Xunit;
 
@@ -30,6 +31,8 @@ public class MySettings
     public string[] Tags { get; set; } = Array.Empty<string>();
     public Dictionary<string, int> Counts { get; set; } = new();
     public Tint Tint { get; set; } = new();
+    public DayOfWeek Day { get; set; }
+    public Dictionary<DayOfWeek, DayOfWeek> MovedDays { get; set; } = new();
 }
 
 public class OtherSettings
@@ -64,7 +67,8 @@ public class SettingsManagerTests : IDisposable
         {
             Language = "de", Volume = 7, Ratio = 1.25, Enabled = true, LastRun = new DateTime(2026, 12, 11, 10, 30, 0),
             Recent = new List<string> { "a", "b" }, Tags = new[] { "x" },
-            Counts = new Dictionary<string, int> { ["runs"] = 4 }, Tint = new Tint { R = 10, G = 20 },
+            Counts = new Dictionary<string, int> { ["runs"] = 4 }, Tint = new Tint { R = 10, G = 20 }, Day = DayOfWeek.Friday,
+            MovedDays = new Dictionary<DayOfWeek, DayOfWeek> { [DayOfWeek.Monday] = DayOfWeek.Tuesday },
         };
         new SettingsManager<MySettings>().SaveSettings(saved);
 
@@ -79,6 +83,26 @@ public class SettingsManagerTests : IDisposable
         Assert.Equal(saved.Tags, loaded.Tags);
         Assert.Equal(saved.Counts, loaded.Counts);
         Assert.Equal("10,20", loaded.Tint.ToString());
+        Assert.Equal(DayOfWeek.Friday, loaded.Day);
+        Assert.Equal(saved.MovedDays, loaded.MovedDays);
+    }
+
+    [Fact]
+    public void NumbersAndDatesLoadBackUnderADecimalCommaCulture()
+    {
+        var culture = CultureInfo.CurrentCulture;
+        CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+        try
+        {
+            var saved = new MySettings { Ratio = 1.25, LastRun = new DateTime(2026, 1, 12) };
+            new SettingsManager<MySettings>().SaveSettings(saved);
+
+            var loaded = new SettingsManager<MySettings>().LoadSettings();
+
+            Assert.Equal(1.25, loaded.Ratio);
+            Assert.Equal(saved.LastRun, loaded.LastRun);
+        }
+        finally { CultureInfo.CurrentCulture = culture; }
     }
 
     [Fact]
@@ -94,6 +118,9 @@ public class SettingsManagerTests : IDisposable
     [Fact]
     public void MissingFileOrGroupGivesDefaults()
     {
+        Assert.Equal("en", new SettingsManager<MySettings>().LoadSettings().Language);
+
+        File.WriteAllText(SettingsFile, "");
         Assert.Equal("en", new SettingsManager<MySettings>().LoadSettings().Language);
 
         new SettingsManager<OtherSettings>().SaveSettings(new OtherSettings());

@@ -71,11 +71,13 @@ public class ModuleVersion
 
     public static bool operator ==(ModuleVersion a, ModuleVersion b)
     {
+        if (a is null || b is null) return a is null && b is null;
         return a.MajorVersion * VERSION_MULTIPLIER + a.MinorVersion == b.MajorVersion * VERSION_MULTIPLIER + b.MinorVersion;
     }
 
     public static bool operator !=(ModuleVersion a, ModuleVersion b)
     {
+        if (a is null || b is null) return !(a is null && b is null);
         return a.MajorVersion * VERSION_MULTIPLIER + a.MinorVersion != b.MajorVersion * VERSION_MULTIPLIER + b.MinorVersion;
     }
 
