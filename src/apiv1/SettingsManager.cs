@@ -119,7 +119,7 @@ public class SettingsManager<T> where T : new()
           if (value is IEnumerable items)
           {
               foreach (var item in items)
-                  list!.Add(ConvertTo(item!, elementType));
+                  list.Add(ConvertTo(item, elementType));
               if (type.IsArray)
               {
                   var array = Array.CreateInstance(elementType, list.Count);
